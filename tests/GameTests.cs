@@ -39,12 +39,12 @@ public class GameTests : IDisposable
         return Program.Screen();
     }
 
-    static string Printed(params string[] commands)
+    static string Printed(Action action)
     {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
-        try { Run(commands); } finally { Console.SetOut(console); }
+        try { action(); } finally { Console.SetOut(console); }
         return output.ToString();
     }
 
@@ -98,7 +98,7 @@ public class GameTests : IDisposable
     public void MainMenuQuitsAndStartsAMode()
     {
         Start("Ann");
-        Printed("wait 1.1", "click QuitButton");
+        Printed(() => Run("wait 1.1", "click QuitButton"));
         Assert.True(EngineHost.QuitRequested);
         Assert.StartsWith("scene: EndlessRoadClassic", Run("page 3", "click ClassicMode"));
     }
@@ -123,10 +123,10 @@ public class GameTests : IDisposable
     {
         Start("Ann");
         Assert.Contains("ID: No Score Submitted", Run("wait 1.1", "page 4"));
-        Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER\n", Printed("click Leaderboards"));
+        Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER\n", Printed(() => Run("click Leaderboards")));
         Start("Ann", "0042");
         Assert.Contains("ID: Ann#0042", Run("wait 1.1", "page 4"));
-        Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER&player=Ann#0042", Printed("click Leaderboards"));
+        Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER&player=Ann#0042", Printed(() => Run("click Leaderboards")));
     }
 
     [Fact]
@@ -228,11 +228,7 @@ public class GameTests : IDisposable
     {
         EngineHost.Reset();
         var link = new GameObject("Link").AddComponent<OpenURL>();
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try { link.openURL("https://example.org/board"); } finally { Console.SetOut(console); }
-        Assert.Equal("Opened URL: https://example.org/board", output.ToString().Trim());
+        Assert.Equal("Opened URL: https://example.org/board", Printed(() => link.openURL("https://example.org/board")).Trim());
     }
 
     [Fact]
