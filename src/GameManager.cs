@@ -197,6 +197,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 {
                     submitName.gameObject.SetActive(true); //Allows the player to hit submit button, and sets the button to be active.
                     submitButton = FindObjectOfType<Button>(); //Grabs the button component ID for the submit button.
+                    submitButton.GetComponent<Button>().onClick.RemoveAllListeners(); //Drops the listener added the last time a name was typed, so one click acts once.
                     submitButton.GetComponent<Button>().onClick.AddListener(() => { SceneManager.LoadScene("MainMenu"); sceneName = "MainMenu"; SaveData(); }); //Allows the button to load the main menu, add the event and load the scene by name to ensure no issues with build settings. Also will Save the player's data on button press.
                 }
 
@@ -236,6 +237,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 if (mainMenu.transform.GetChild(1).gameObject.activeSelf && loadedMain == false) //Checks if the player is currently in the main menu.
                 {
                     var QuitButton = GameObject.FindGameObjectWithTag("QuitButton").GetComponent<Button>(); //Gets the quit button component.
+                    QuitButton.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     QuitButton.onClick.AddListener(() => QuitGame()); //Allows the button to call the quit function.
 
 
@@ -248,10 +250,12 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 if (mainMenu.transform.GetChild(3).gameObject.activeSelf && loadedMode == false) //Checks if the player is on the mode select page.
                 {
                     var ClassicMode = GameObject.FindGameObjectWithTag("ClassicMode").GetComponent<Button>(); //Gets classic mode button component.
+                    ClassicMode.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     ClassicMode.onClick.AddListener(() => SetSceneNameClassic()); //Button sets the scene name to classic. This is then used for the high score submission.
                     ClassicMode.onClick.AddListener(() => LoadScene("EndlessRoadClassic")); //Load the scene by name to avoid using index numbers in project build scene settings.
 
                     var EnduranceMode = GameObject.FindGameObjectWithTag("EnduranceMode").GetComponent<Button>(); //Gets Endurance mode button component
+                    EnduranceMode.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     EnduranceMode.onClick.AddListener(() => SetSceneNameEndurance()); //Button sets the scene name to endurance. This is then used for the high score submission.
                     EnduranceMode.onClick.AddListener(() => LoadScene("EndlessRoadEndurance")); //Load the scene by name to avoid using index numbers in project build scene settings.
 
@@ -271,20 +275,25 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                     var Music = GameObject.FindGameObjectWithTag("MusicButton").GetComponent<Button>(); //Gets music button.
                     if(music) { Music.image.color = new Color(0.0f, 0.64f, 0.064f); } //If music is on, change the button color to green.
                     if(!music) { Music.image.color = new Color(0.45f, 0.45f, 0.45f); } //If music is off, change the button color to grey.
+                    Music.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     Music.onClick.AddListener(() => ToggleMusic(Music)); //Assign the button the function and pass it the button's game objecty for color change.
 
                     var Sounds = GameObject.FindGameObjectWithTag("SoundsButton").GetComponent<Button>(); //Gets the sounds button.
                     if (sounds) { Sounds.image.color = new Color(0.0f, 0.64f, 0.064f); } //If sounds are on, change button color to green.
                     if (!sounds) { Sounds.image.color = new Color(0.45f, 0.45f, 0.45f); } //If sounds are off, change button color to grey.
+                    Sounds.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     Sounds.onClick.AddListener(() => ToggleSound(Sounds)); //Assign the button the function and pass it the button's game objecty for color change.
 
                     var Car1 = GameObject.FindGameObjectWithTag("Car1Button").GetComponent<Button>(); //Gets the Car 1 button.
+                    Car1.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     Car1.onClick.AddListener(() => SetVehicle(0)); //Assigns the button's function, passes the veicle argument to set the vehicle choice for the player to pickup.
 
                     var Car2 = GameObject.FindGameObjectWithTag("Car2Button").GetComponent<Button>(); //Gets the Car 2 button.
+                    Car2.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     Car2.onClick.AddListener(() => SetVehicle(1)); //Assigns the button's function, pass the 1 meaning old car to be set.
 
                     var Car3 = GameObject.FindGameObjectWithTag("Car3Button").GetComponent<Button>(); //Gets the Car 3 button.
+                    Car3.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
                     Car3.onClick.AddListener(() => SetVehicle(2)); //Assigns the button's function, this passes the 2 meaning Sedan to be set for the player.
 
                     loadedOptions = true; //Flags that the options page has been loaded.
@@ -295,6 +304,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 if (mainMenu.transform.GetChild(4).gameObject.activeSelf && loadedCredits == false) //Checks if the player is on the credits page.
                 {
                     var Link = GameObject.FindGameObjectWithTag("Leaderboards").GetComponent<Button>(); //Gets the leaderboard button.
+                    Link.onClick.RemoveAllListeners(); //Drops the listeners of an earlier visit to this page, so one click acts once.
 
                     if (playerNumber == "0000") //Checks if the player has not scored on any mode, if so, uses the quick link option.
                     {
@@ -303,7 +313,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                     }
                     if (playerNumber != "0000") //Checks if the player has submitted at least 1 score.
                     {
-                        Link.onClick.AddListener(() => openURL("https://www.jallavex.example/leaderboard.php?game=ER&player=" + playerName + "#" + playerNumber)); //Load the leaderboard from the URL, this searches and displays row 1 of the board with the player's nickname and ID number.
+                        Link.onClick.AddListener(() => openURL("https://www.jallavex.example/leaderboard.php?game=ER&player=" + playerName + "%23" + playerNumber)); //Load the leaderboard from the URL, this searches and displays row 1 of the board with the player's nickname and ID number.
                         GameObject.FindGameObjectWithTag("ID").gameObject.GetComponent<TextMeshProUGUI>().text = playerName + "#" + playerNumber; //Change the UI to the player's ID.
                     }
                     
@@ -334,7 +344,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             //Display Score Information
             TextMeshProUGUI scoreText = GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>(); //Sets the high score text.
             var scoreTemp2 = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score; //Assigns current score as an int.
-            scoreText.text = scoreTemp2.ToString("#,#"); //Update / format score to currency.
+            scoreText.text = scoreTemp2.ToString("#,0"); //Update / format score to currency.
             GameObject.FindGameObjectWithTag("Score").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text; //Assigns the high score to the high score display.
             
             if (scoreTemp2 > highScoreClassic) //Checks if the player score is above the high score.
@@ -389,7 +399,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
 
             TextMeshProUGUI scoreText = GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>();
             var scoreTemp2 = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score;
-            scoreText.text = scoreTemp2.ToString("#,#");
+            scoreText.text = scoreTemp2.ToString("#,0");
             GameObject.FindGameObjectWithTag("Score").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text;
             
             if (scoreTemp2 > highScoreEndurance) //Checks if the player is above the high score. adds a new high score tag to the game.
@@ -449,7 +459,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
         string playerID = playerNumber.Replace("0", "P").Replace("1", "W").Replace("2", "D").Replace("3", "F").Replace("4", "I").Replace("5", "G").Replace("6", "M").Replace("7", "B").Replace("8", "Y").Replace("9", "K");
 
         string highscoreURL = "https://www.jallavex.example/submit_er.php?RAJL=" + UUID + "&YSCT=" + score + "&NAST=" + playerName + "&BYIT=" + playerID + "&HAEA=" + sceneName + "&ASFO=" + version + "&JFVN=" + vehicle + "&platform=" + platform; // Setup the GET request with all of the player's information.
-        UnityWebRequest www = UnityWebRequest.Get(highscoreURL); //Initializes the webcall to submit the scores.
+        using UnityWebRequest www = UnityWebRequest.Get(highscoreURL); //Initializes the webcall to submit the scores, and releases it when the submission ends.
         yield return www.SendWebRequest(); //Send the request.
 
         if(www.isNetworkError || www.isHttpError) //Checks the network and server didn't return an error.
@@ -529,6 +539,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
 
     public void QuitGame() //Quits the game from the main menu.
     {
+        SaveData(); //Keeps the options chosen since the last save.
         Application.Quit();
     }
 

@@ -107,13 +107,15 @@ public class GameTests : IDisposable
     public void OptionsToggleMusicAndSoundsAndChooseTheVehicleOfTheNextGame()
     {
         Start("Ann", vehicle: 1);
-        var screen = Run("wait 1.1", "page 2");
+        var screen = Run("wait 1.1", "page 2", "page 1", "page 2");
         Assert.Contains("Car2Mark: chosen", screen);
         Assert.Contains("button MusicButton (0, 0.64, 0.064)", screen);
         screen = Run("click MusicButton", "click SoundsButton", "click Car3Button");
         Assert.Contains("button MusicButton (0.45, 0.45, 0.45)", screen);
         Assert.Contains("button SoundsButton (0.45, 0.45, 0.45)", screen);
         Assert.Equal((false, false, 2), (Manager.music, Manager.sounds, Manager.vehicle));
+        Printed(() => Run("page 1", "click QuitButton"));
+        Assert.Contains("\"vehicle\":2,\"playerName\":\"Ann\",\"playerNumber\":\"0000\",\"music\":false,\"sounds\":false", File.ReadAllText(SaveFile));
         Assert.Contains("Player at (0, 0, 0); shown: Sedan, PickupSound; playing: \n", Run("page 3", "click ClassicMode") + "\n");
         Assert.DoesNotContain("Alarm", Run("wait 3.1", "hit Hazard"));
     }
@@ -125,8 +127,8 @@ public class GameTests : IDisposable
         Assert.Contains("ID: No Score Submitted", Run("wait 1.1", "page 4"));
         Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER\n", Printed(() => Run("click Leaderboards")));
         Start("Ann", "0042");
-        Assert.Contains("ID: Ann#0042", Run("wait 1.1", "page 4"));
-        Assert.Contains("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER&player=Ann#0042", Printed(() => Run("click Leaderboards")));
+        Assert.Contains("ID: Ann#0042", Run("wait 1.1", "page 4", "page 1", "page 4"));
+        Assert.Equal("Opened URL: https://www.jallavex.example/leaderboard.php?game=ER&player=Ann%230042\n", Printed(() => Run("click Leaderboards")));
     }
 
     [Fact]

@@ -16,6 +16,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
@@ -72,7 +73,7 @@ namespace UnityEngine.Networking
         public string text { get; internal set; } = "";
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly string url;
@@ -82,6 +83,8 @@ namespace UnityEngine.Networking
 
         UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
+        // The response is read and released in SendWebRequest, so nothing is left to release here.
+        public void Dispose() { }
 
         // The setting WEB_ORIGIN (e.g. http://127.0.0.1:5055) sends the request there, keeping the URL's path and query.
         public AsyncOperation SendWebRequest()
