@@ -338,7 +338,6 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             }
 
             //Score endgame and Display Score Window.
-            float speedTemp1 = GameObject.FindGameObjectWithTag("TrackController").gameObject.GetComponent<TrackController>().moveSpeed; //Gets the car speed.
             GameObject.FindGameObjectWithTag("GameWindow").GetComponent<Canvas>().transform.GetChild(2).gameObject.SetActive(true); //Gets and sets the player's score window. 
 
             //Display Score Information
@@ -392,7 +391,6 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             }
 
             //Score endgame and Display Score Window
-            float speedTemp1 = GameObject.FindGameObjectWithTag("TrackController").gameObject.GetComponent<TrackController>().moveSpeed; //Gets the speed of the car.
             GameObject.FindGameObjectWithTag("GameWindow").GetComponent<Canvas>().transform.GetChild(2).gameObject.SetActive(true); //Sets the score page to active.
 
             //Display Score Information
