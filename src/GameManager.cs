@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
     private bool nameActive;
 
     //Game Play Variables:
-    private bool endStep1; //Used to ensure the game ends in one step, prevents the input keys from working and causing the player to loose or gain score after the game has ended.
+    private bool endGameHandled; //Used to ensure the game ends in one step, prevents the input keys from working and causing the player to loose or gain score after the game has ended.
     private int currentScore; //General tracker for the player's score.
     private bool canvasTemp; //Used to ensure all components are loaded in prior to code execution.
     private string scoreSubmitStatus; //Used to indicate the score was properly submitted.
@@ -327,7 +327,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
         }
 
         //Check for end game condition on classic mode.
-        if (sceneName == "EndlessRoadClassic" && GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit > 0 && endStep1 == false) 
+        if (sceneName == "EndlessRoadClassic" && GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit > 0 && endGameHandled == false) 
         {
             //In Game Setup:
             GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = true; //Run in game function to ensure player can not move, camera shakes, etc.
@@ -342,14 +342,14 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
 
             //Display Score Information
             TextMeshProUGUI scoreText = GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>(); //Sets the high score text.
-            var scoreTemp2 = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score; //Assigns current score as an int.
-            scoreText.text = scoreTemp2.ToString("#,0"); //Update / format score to currency.
+            var finalScore = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score; //Assigns current score as an int.
+            scoreText.text = finalScore.ToString("#,0"); //Update / format score to currency.
             GameObject.FindGameObjectWithTag("Score").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text; //Assigns the high score to the high score display.
             
-            if (scoreTemp2 > highScoreClassic) //Checks if the player score is above the high score.
+            if (finalScore > highScoreClassic) //Checks if the player score is above the high score.
             {
                 GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text + "<br>New Personal High Score!!"; //Updates the personal high score.
-                highScoreClassic = scoreTemp2; 
+                highScoreClassic = finalScore; 
             }
             else //Else just diplays the score.
             {
@@ -360,27 +360,27 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             //Play Again
             var PlayAgain = GameObject.FindGameObjectWithTag("PlayAgain").GetComponent<Button>();
             PlayAgain.onClick.AddListener(() => {
-                GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; endStep1 = false; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; SaveData(); SceneManager.LoadSceneAsync("EndlessRoadClassic");
+                GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; endGameHandled = false; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; SaveData(); SceneManager.LoadSceneAsync("EndlessRoadClassic");
             });
 
             //Submit High Score
             var SubmitScore = GameObject.FindGameObjectWithTag("SubmitScore").gameObject.GetComponent<Button>();
             SubmitScore.onClick.AddListener(() => {
-                StartCoroutine(SendHighScore(scoreTemp2.ToString(), SubmitScore));
+                StartCoroutine(SendHighScore(finalScore.ToString(), SubmitScore));
             });
 
             //Return to Main Menu
             var MainMenu = GameObject.FindGameObjectWithTag("MainMenu").GetComponent<Button>();
             MainMenu.onClick.AddListener(() => {
-                SaveData(); sceneName = "MainMenu"; canvasFound = false; canvasTemp = false; LoadScene("MainMenu"); GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; endStep1 = false;
+                SaveData(); sceneName = "MainMenu"; canvasFound = false; canvasTemp = false; LoadScene("MainMenu"); GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; endGameHandled = false;
             }); //Ensures the player object and score is default, activates the main menu canvas, and loads the scene by name to avoid erros with index number in build settings.
 
             //Flags one call of the end game.
-            endStep1 = true;
+            endGameHandled = true;
         }
 
         //End Game Condition for Endurance Mode
-        if (sceneName == "EndlessRoadEndurance" && GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().enduranceHealth == 0 && endStep1 == false)
+        if (sceneName == "EndlessRoadEndurance" && GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().enduranceHealth == 0 && endGameHandled == false)
         {
             //In Game setup again:
             GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = true; //Stops movemenet and camera shake. Also prevents any more events from occuring.
@@ -396,14 +396,14 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             //Display Score Information
 
             TextMeshProUGUI scoreText = GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>();
-            var scoreTemp2 = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score;
-            scoreText.text = scoreTemp2.ToString("#,0");
+            var finalScore = (int)GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score;
+            scoreText.text = finalScore.ToString("#,0");
             GameObject.FindGameObjectWithTag("Score").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text;
             
-            if (scoreTemp2 > highScoreEndurance) //Checks if the player is above the high score. adds a new high score tag to the game.
+            if (finalScore > highScoreEndurance) //Checks if the player is above the high score. adds a new high score tag to the game.
             {
                 GameObject.FindGameObjectWithTag("Score2").gameObject.GetComponent<TextMeshProUGUI>().text = scoreText.text + "<br>New Personal High Score!!";
-                highScoreEndurance = scoreTemp2;
+                highScoreEndurance = finalScore;
             }
             else //else we just inform the player of the result.
             {
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().enduranceHealth = 4; //Resets the endurance health for the player.
                 GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; // Sets game over to false so the player can actually move again.
                 GameObject.FindGameObjectWithTag("Damage").GetComponent<TextMeshProUGUI>().text = "0%";
-                endStep1 = false; // Resets the end game event step.
+                endGameHandled = false; // Resets the end game event step.
                 SaveData(); //Save preferences to disk.
                 SceneManager.LoadSceneAsync("EndlessRoadEndurance"); // Loads the scene by name.
             });
@@ -428,17 +428,17 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
             //Submit High Score
             var SubmitScore = GameObject.FindGameObjectWithTag("SubmitScore").gameObject.GetComponent<Button>();
             SubmitScore.onClick.AddListener(() => {
-                StartCoroutine(SendHighScore(scoreTemp2.ToString(), SubmitScore)); //runs the score submission obtains the score and the submit button component for changing the text of the button.
+                StartCoroutine(SendHighScore(finalScore.ToString(), SubmitScore)); //runs the score submission obtains the score and the submit button component for changing the text of the button.
             });
 
             //Return to Main Menu
             var MainMenu = GameObject.FindGameObjectWithTag("MainMenu").GetComponent<Button>();
             MainMenu.onClick.AddListener(() => {
-                SaveData(); sceneName = "MainMenu"; canvasFound = false; canvasTemp = false; LoadScene("MainMenu"); GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().enduranceHealth = 4;  GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; GameObject.FindGameObjectWithTag("Damage").GetComponent<TextMeshProUGUI>().text = "0%"; endStep1 = false;
+                SaveData(); sceneName = "MainMenu"; canvasFound = false; canvasTemp = false; LoadScene("MainMenu"); GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().score = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().scoreMultiplier = 200; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().hazardsHit = 0; GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().enduranceHealth = 4;  GameObject.FindGameObjectWithTag("Player").gameObject.GetComponent<Player>().gameOver = false; GameObject.FindGameObjectWithTag("Damage").GetComponent<TextMeshProUGUI>().text = "0%"; endGameHandled = false;
             });
 
             //Flags an execution of all end game events completed.
-            endStep1 = true;
+            endGameHandled = true;
         }
 
     }
