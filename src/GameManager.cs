@@ -197,8 +197,8 @@ public class GameManager : MonoBehaviour //This script handles the game's state 
                 {
                     submitName.gameObject.SetActive(true); //Allows the player to hit submit button, and sets the button to be active.
                     submitButton = FindObjectOfType<Button>(); //Grabs the button component ID for the submit button.
-                    submitButton.GetComponent<Button>().onClick.RemoveAllListeners(); //Drops the listener added the last time a name was typed, so one click acts once.
-                    submitButton.GetComponent<Button>().onClick.AddListener(() => { SceneManager.LoadScene("MainMenu"); sceneName = "MainMenu"; SaveData(); }); //Allows the button to load the main menu, add the event and load the scene by name to ensure no issues with build settings. Also will Save the player's data on button press.
+                    submitButton.onClick.RemoveAllListeners(); //Drops the listener added the last time a name was typed, so one click acts once.
+                    submitButton.onClick.AddListener(() => { SceneManager.LoadScene("MainMenu"); sceneName = "MainMenu"; SaveData(); }); //Allows the button to load the main menu, add the event and load the scene by name to ensure no issues with build settings. Also will Save the player's data on button press.
                 }
 
                 if (nameEntry.text.Length == 0 && submitName.gameObject.activeSelf) //Checks if the name entry is empty and if the button is here. This is incase the player returns to the nickname entry screen without closing the game.
