@@ -30,7 +30,7 @@ public class Player : MonoBehaviour
         pointC = GameObject.FindGameObjectWithTag("PointC").transform.position;
         pointD = GameObject.FindGameObjectWithTag("PointD").transform.position;
         pointE = GameObject.FindGameObjectWithTag("PointE").transform.position;
-        this.currentLocation = GameObject.FindGameObjectWithTag("Player").transform.position;
+        this.currentLocation = this.transform.position;
         target = pointC;
         this.scoreMultiplier = 200.0f;
         // The GameManager vehicle value is used as a child index of this object. Start plays music
@@ -109,7 +109,7 @@ public class Player : MonoBehaviour
 
         // This is sampled before the snap to target. The lane tests therefore use last frame's
         // position, and an A and a D press in the same frame both start from the same lane.
-        this.currentLocation = GameObject.FindGameObjectWithTag("Player").transform.position;
+        this.currentLocation = this.transform.position;
         // Lane changes are an instant snap to the anchor, with no interpolation.
         this.transform.position = target;
     }
@@ -215,7 +215,7 @@ public class Player : MonoBehaviour
         {
             // A pickup heals only below 4. It is hidden either way, so touching it at full health
             // still uses it up.
-            if (GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().enduranceHealth < 4)
+            if (this.enduranceHealth < 4)
             {
                 this.enduranceHealth += 1;
 
