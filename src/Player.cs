@@ -91,8 +91,7 @@ public class Player : MonoBehaviour
             // The counter is reset to 0 below, so the exact comparison matches once per cycle.
             if (this.FPSCounter == this.FPSTarget)
             {
-                int temp = (int)this.score;
-                this.scoreText.text = temp.ToString("#,#");
+                this.scoreText.text = ((int)this.score).ToString("#,#");
                 this.FPSCounter = 0;
             }
         }
