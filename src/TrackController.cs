@@ -140,8 +140,8 @@ public class TrackController : MonoBehaviour
     //RETURNS: NULL
     public void ProcessPlatform1()
     {
-        // count is the child index of the hazard slot, children 1 to 9. The array index is count −
-        // 1.
+        // count is the child index of the hazard slot, children 1 to 9.
+        // The array index is count − 1.
         int count = 1;
 
         // Writing into the array inside this foreach is allowed for arrays. Each element is read

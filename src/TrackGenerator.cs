@@ -43,8 +43,8 @@ public class TrackGenerator : MonoBehaviour
     //RETURNS: NULL
     public void ProcessPlatform1()
     {
-        // count is the child index of the hazard slot, children 1 to 9. The array index is count −
-        // 1.
+        // count is the child index of the hazard slot, children 1 to 9.
+        // The array index is count − 1.
         int count = 1;
 
         // Each element is read here before the loop overwrites it, which is allowed for arrays.
